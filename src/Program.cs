@@ -11,8 +11,8 @@ namespace PairTradeXL
         static int numRows = 22;
         static int populateDays = 14;
         static int startRow = 3;
-        static string curPath = @"C:\Users\trader\Documents\Visual Studio 2012\Projects\PairTradeXL\Pair Worksheets\";
-        static string pairCSVDir = @"C:\Users\trader\Documents\MATLAB\PairTradingAssets\";
+        static string curPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Visual Studio 2012", "Projects", "PairTradeXL", "Pair Worksheets") + Path.DirectorySeparatorChar;
+        static string pairCSVDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "MATLAB", "PairTradingAssets") + Path.DirectorySeparatorChar;
 
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace PairTradeXL
 
             //get excel
             MyExcel xl = new MyExcel();
-            string excelFile = @"C:\Users\trader\Documents\Visual Studio 2012\Projects\PairTradeXL\Pair Worksheets\" + pair + ".xlsx";
+            string excelFile = curPath + pair + ".xlsx";
 
             xl.InitializeExcel(excelFile);
             Console.WriteLine("Populating " + excelFile);
@@ -99,7 +99,7 @@ namespace PairTradeXL
             {
                 Stock stk1 = stkList1[i];
                 Stock stk2 = stkList2[i];
-                xl.WriteExcelRowsWithSignal(stk1, stk2, i);
+                xl.WriteExcelRowsWithSignal(stk1, stk2, i + startRow + 1);
             }
 
 
@@ -126,6 +126,7 @@ namespace PairTradeXL
 
         private static void calculateXLS(string pair)
         {
+            populateExcel(pair, numRows);
         }
         #endregion 
 
@@ -151,7 +152,7 @@ namespace PairTradeXL
             //read all the pairs in text
             int countPairs = 0;
             string pair;
-            string path = @"C:\Users\trader\Documents\Visual Studio 2012\Projects\PairTradeXL\";
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Visual Studio 2012", "Projects", "PairTradeXL") + Path.DirectorySeparatorChar;
             StreamReader readStream = new StreamReader(path + @"pairs.txt");
 
             // Each line should hold two symbols separated by one space, for example "AAA BBB".
