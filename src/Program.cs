@@ -56,8 +56,8 @@ namespace PairTradeXL
 
             //get assests as lists
             List<Stock> stkList1 = populateStocksList(arrSymbol[0],num);
-            // Each file must have at least 21 lines, because the loops below index up to element
-            // 20.
+            // Each file must have at least 20 lines, because the loops below index up to element
+            // 19.
             List<Stock> stkList2 = populateStocksList(arrSymbol[1],num);
 
             // Puts both lists back into file order, oldest first, so rows run forward in time.
@@ -69,42 +69,46 @@ namespace PairTradeXL
             string excelFile = curPath + pair + ".xlsx";
 
             xl.InitializeExcel(excelFile);
-            Console.WriteLine("Populating " + excelFile);
+            try
+            {
+                Console.WriteLine("Populating " + excelFile);
   
-            //(1)Populate lastTwoWeeks
-            int x = 0, i = 0;
-            // The loop bound is inclusive, so it writes 15 rows. Elements 0 to 14 go to sheet rows
-            // 4 to 18, and x ends at 15.
-            for (i = 0; i <= populateDays; i++)
-            {
-                Stock stk1 = stkList1[i];
-                Stock stk2 = stkList2[i];
-                xl.WriteExcelRowsWithPair(stk1, stk2, i + startRow + 1);
-                x++;
-            }
+                //(1)Populate lastTwoWeeks
+                int x = 0, i = 0;
+                // The loop bound is inclusive, so it writes 15 rows. Elements 0 to 14 go to sheet rows
+                // 4 to 18, and x ends at 15.
+                for (i = 0; i <= populateDays; i++)
+                {
+                    Stock stk1 = stkList1[i];
+                    Stock stk2 = stkList2[i];
+                    xl.WriteExcelRowsWithPair(stk1, stk2, i + startRow + 1);
+                    x++;
+                }
   
-            //(2)Populate missing 3 days from calc
-            for (i = x; i < x + 3; i++)
-            {
-                Stock stk1 = stkList1[i];
-                Stock stk2 = stkList2[i];
-                // Elements 15 to 17 go to rows 19 to 21. Each of these rows also takes its
-                // formulas from the row above.
-                xl.WriteExcelRowsMinusStress(stk1, stk2, i + startRow + 1);
+                //(2)Populate missing 3 days from calc
+                for (i = x; i < x + 3; i++)
+                {
+                    Stock stk1 = stkList1[i];
+                    Stock stk2 = stkList2[i];
+                    // Elements 15 to 17 go to rows 19 to 21. Each of these rows also takes its
+                    // formulas from the row above.
+                    xl.WriteExcelRowsMinusStress(stk1, stk2, i + startRow + 1);
+                }
+
+                //(3)Populate todat + 2 days from algo 
+                x += 3;
+                for (i = x; i < x + 2; i++)
+                {
+                    Stock stk1 = stkList1[i];
+                    Stock stk2 = stkList2[i];
+                    xl.WriteExcelRowsWithSignal(stk1, stk2, i + startRow + 1);
+                }
             }
-
-            //(3)Populate todat + 2 days from algo 
-            x += 4;
-            for (i = x; i < x + 2; i++)
+            finally
             {
-                Stock stk1 = stkList1[i];
-                Stock stk2 = stkList2[i];
-                xl.WriteExcelRowsWithSignal(stk1, stk2, i + startRow + 1);
+                //end AND close excel
+                xl.CloseExcel();
             }
-
-
-            //end AND close excel
-            xl.CloseExcel();
            
         }
         

@@ -59,10 +59,10 @@ namespace PairTradeXL.Tests
 
             using XLWorkbook book = new XLWorkbook(Path.Combine(Worksheets(home), "AAA BBB.xlsx"));
             IXLWorksheet sheet = book.Worksheet(1);
-            foreach ((int row, int newest) in new[] { (4, 22), (18, 8), (19, 7), (20, 6), (21, 5), (23, 3), (24, 2) })
+            foreach ((int row, int newest) in new[] { (4, 22), (18, 8), (19, 7), (20, 6), (21, 5), (22, 4), (23, 3) })
                 AssertRow(sheet, row, Bar(home, "AAA", newest), Bar(home, "BBB", newest));
             Assert.Equal("D21/G21", sheet.Cell("H21").FormulaA1);
-            Assert.True(sheet.Row(22).IsEmpty());
+            Assert.True(sheet.Row(24).IsEmpty());
         }
 
         [Fact]
@@ -82,7 +82,7 @@ namespace PairTradeXL.Tests
             using XLWorkbook book = new XLWorkbook(path);
             IXLWorksheet sheet = book.Worksheet(1);
             Assert.Equal("own cell", sheet.Cell("A1").GetString());
-            AssertRow(sheet, 24, Bar(home, "AAA", 2), Bar(home, "BBB", 2));
+            AssertRow(sheet, 23, Bar(home, "AAA", 3), Bar(home, "BBB", 3));
         }
     }
 }
