@@ -70,8 +70,8 @@ namespace PairTradeXL
             int prevRow = row - 1;
             // Formulas pasted one row down have their relative references shifted by one row. A
             // formula in H18 that refers to D18 becomes D19 in H19.
-            Range source = ((_Worksheet)MySheet).get_Range("H" + prevRow, "AA" + prevRow);
-            Range destination = ((_Worksheet)MySheet).get_Range("H" + row, "AA" + row);
+            Range source = MySheet.get_Range("H" + prevRow, "AA" + prevRow);
+            Range destination = MySheet.get_Range("H" + row, "AA" + row);
 
             // Copy goes through the clipboard, so the Copy and PasteSpecial calls must stay
             // together.
@@ -101,8 +101,8 @@ namespace PairTradeXL
             MySheet.Cells[row, 7] = stk2.Close;
             
             int prevRow = row - 1;
-            Range source = ((_Worksheet)MySheet).get_Range("H" + prevRow, "AA" + prevRow);
-            Range destination = ((_Worksheet)MySheet).get_Range("H" + row, "AA" + row);
+            Range source = MySheet.get_Range("H" + prevRow, "AA" + prevRow);
+            Range destination = MySheet.get_Range("H" + row, "AA" + row);
 
             source.Copy(Type.Missing);
             destination.PasteSpecial(

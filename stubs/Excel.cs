@@ -56,12 +56,7 @@ namespace Microsoft.Office.Interop.Excel
         public object this[int Index] => new Worksheet { Sheet = Book.Worksheet(Index) };
     }
 
-    public interface _Worksheet
-    {
-        Range get_Range(object Cell1, object Cell2);
-    }
-
-    public class Worksheet : _Worksheet
+    public class Worksheet
     {
         internal IXLWorksheet Sheet;
 
