@@ -23,7 +23,6 @@ namespace PairTradeXL
         {
             //get last lines from csv
             List<string> lastLines = File.ReadLines(pairCSVDir + symbol + "_D.txt").Reverse().Take(num).ToList();
-            string[] arrLines = lastLines.ToArray();
 
 
 
@@ -31,7 +30,7 @@ namespace PairTradeXL
             //list of object Stock
             List<Stock> stkList = new List<Stock>();
 
-            foreach (string line in arrLines) 
+            foreach (string line in lastLines) 
             {
 
                 Stock stock = new Stock();
