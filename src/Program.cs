@@ -114,14 +114,14 @@ namespace PairTradeXL
         /// <summary>
         /// Overwrites any existing workbook for this pair with a fresh copy of the blank template.
         /// </summary>
-        private static void buildXLS(string pairs)
+        private static void buildXLS(string pair)
         {
             //create excel - add symbols from pair 
-            File.Copy(Path.Combine(curPath, @"TSM Pairs Blank.xlsx"), Path.Combine(curPath, pairs + ".xlsx"), true);
+            File.Copy(Path.Combine(curPath, @"TSM Pairs Blank.xlsx"), Path.Combine(curPath, pair + ".xlsx"), true);
 
             // populate new excel
             Console.WriteLine("Creating EXCEL....");
-            populateExcel(pairs, numRows);
+            populateExcel(pair, numRows);
  
         }
 
